@@ -1,0 +1,9 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace GalteDor
+{
+	public partial class ObberaSpinButtonDictionary : ResourceDictionary
+	{
+	}
+}

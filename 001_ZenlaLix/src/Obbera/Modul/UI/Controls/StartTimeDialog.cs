@@ -7,7 +7,6 @@ using Obbera.Base;
 using Obbera.Modul.UI.Controls;
 using ZenlaLix;
 using ZenlaLix.Controls;
-using ZenlaLix.Devices;
 using ZenlaLix.Errors;
 
 namespace Obbera.Modul.UI.Controls

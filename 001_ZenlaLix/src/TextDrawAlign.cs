@@ -1,0 +1,11 @@
+namespace ZenlaLix
+{
+	public enum TextDrawAlign
+	{
+		Left,
+		LeftCentered,
+		Center,
+		Right,
+		Justify
+	}
+}

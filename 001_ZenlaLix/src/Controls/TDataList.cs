@@ -577,7 +577,7 @@ namespace ZenlaLix.Controls
 									switch ( order )
 									{
 										case TColumnOrder.alphanumeric:
-											slSorter.Add(sortValue, Items.Count);
+											slSorter.Add(sortValue, item);
 											break;
 										case TColumnOrder.numeric:
 											float fBaseValue = Int32.MinValue;
@@ -586,7 +586,7 @@ namespace ZenlaLix.Controls
 												fBaseValue = Convert.ToSingle(sortValue);
 											}
 											catch{}
-											slSorter.Add(fBaseValue, Items.Count);
+											slSorter.Add(fBaseValue, item);
 											break;
 										case TColumnOrder.date:
 											DateTime dtSortValue = DateTime.MinValue;
@@ -596,7 +596,7 @@ namespace ZenlaLix.Controls
                                                     System.Globalization.DateTimeFormatInfo.CurrentInfo);
 											}
 											catch{}
-											slSorter.Add(dtSortValue, Items.Count);
+											slSorter.Add(dtSortValue, item);
 											break;
 									}
 								}
@@ -612,7 +612,7 @@ namespace ZenlaLix.Controls
 					if ( slSorter.Count > 0 )
 					{
 						slSorter.GetKey(0);
-						defaultSelect = (int)slSorter[slSorter.GetKey(0)];
+						defaultSelect = ((ListViewItem)slSorter[slSorter.GetKey(0)]).Index;
 					}
 					if ( this.SelectedItems.Count == 0 && Items.Count > 0 && !fSelectFound )
 					{

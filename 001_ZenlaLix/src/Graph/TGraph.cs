@@ -1610,7 +1610,7 @@ namespace ZenlaLix.Graph
                   *iTickPixelsY-m_iTicksY*iTickPixelsY*(dAy-dGraphMinimum)
                   /dGraphDifference);
                DrawMarker(g, points[i/2].X, points[i/2].Y, item.MarkerType,
-                  20, item.Color);
+                  20, color);
 
                // Connect last point and this point
                if(i > 0)

@@ -170,6 +170,15 @@ namespace ZenlaLix
                         x += (rectF.Width - width) / 2;
                         sfPrinter.Alignment = StringAlignment.Near;
                     }                    
+                    else if (align == TextDrawAlign.Right)
+                    {
+                        x += rectF.Width - width;
+                        sfPrinter.Alignment = StringAlignment.Near;
+                    }
+                    else if (align == TextDrawAlign.LeftCentered)
+                    {
+                        y += rectF.Height / 2;
+                    }
 
                     // write tokens
                     using (var brush = new SolidBrush(color))

@@ -12,7 +12,7 @@ namespace ZenlaLix.Tests
 		public void Show_ReturnsThePressedButton(MessageBoxButtons buttons, string strButton, DialogResult expected)
 		{
 			string strShownText = null;
-			Modal.When<Form>(form =>
+			Modal.WhenMessageBox(form =>
 			{
 				strShownText = Modal.Find<Label>(form, null).Text;
 				Modal.Find<Button>(form, strButton).PerformClick();

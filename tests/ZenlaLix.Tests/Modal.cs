@@ -11,11 +11,22 @@ namespace ZenlaLix.Tests
 	{
 		public static void When<T>(Action<T> action) where T : Form
 		{
+			When<T>(action, form => true);
+		}
+
+		/// <summary>Acts on the next TMessageBox shown.</summary>
+		public static void WhenMessageBox(Action<Form> action)
+		{
+			When<Form>(action, form => form.GetType().Name == "TMessageBoxForm");
+		}
+
+		public static void When<T>(Action<T> action, Func<T, bool> match) where T : Form
+		{
 			Timer timer = new Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
-				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && match(f));
 				if (form == null)
 					return;
 				timer.Stop();

@@ -52,7 +52,7 @@ namespace ZenlaLix.Scheduling
 
 			ColorScheme colors = ColorScheme.Instance;
 			Graphics g = e.Graphics;
-			using (SolidBrush barBrush = new SolidBrush(colors.MenuBackColor))
+			using (SolidBrush barBrush = new SolidBrush(colors.ButtonMouseOverMiddleEnd))
 			using (SolidBrush textBrush = new SolidBrush(colors.TextColor))
 			using (Pen borderPen = new Pen(colors.BorderColor))
 			using (StringFormat format = new StringFormat())

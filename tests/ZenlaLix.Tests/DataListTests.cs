@@ -86,6 +86,23 @@ namespace ZenlaLix.Tests
 			}
 		}
 
+		[Fact]
+		public void Paint_DrawsTheHeaderInAColouredScheme()
+		{
+			TDataList list = CreateList();
+			ColorScheme.Instance.ColorSchemeType = ColorSchemeType.Blue;
+			try
+			{
+				using (new Host(list, 500, 200))
+				using (Bitmap bitmap = Host.Screen(list))
+					Assert.True(Host.Count(bitmap, ColorScheme.Instance.BorderColor, new Rectangle(0, 0, 500, 30)) > 500);
+			}
+			finally
+			{
+				ColorScheme.Instance.ColorSchemeType = ColorSchemeType.SystemColor;
+			}
+		}
+
 		[Theory]
 		[InlineData(TDateFormat.dateHourMinute, "g")]
 		[InlineData(TDateFormat.dateHourMinuteSecond, "G")]

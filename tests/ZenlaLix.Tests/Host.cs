@@ -27,6 +27,17 @@ namespace ZenlaLix.Tests
 			return bitmap;
 		}
 
+		/// <summary>What the screen shows of the control, children included.</summary>
+		public static Bitmap Screen(Control control)
+		{
+			control.Refresh();
+			Application.DoEvents();
+			Bitmap bitmap = new Bitmap(control.Width, control.Height);
+			using (Graphics g = Graphics.FromImage(bitmap))
+				g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, control.Size);
+			return bitmap;
+		}
+
 		/// <summary>Number of pixels of that colour within the rectangle.</summary>
 		public static int Count(Bitmap bitmap, Color color, Rectangle area)
 		{

@@ -10,6 +10,7 @@ using System;
 using System.Windows;
 using System.Windows.Interactivity;
 using EventTrigger = System.Windows.Interactivity.EventTrigger;
+using TriggerCollection = System.Windows.Interactivity.TriggerCollection;
 
 namespace GalteDor
 {

@@ -195,14 +195,14 @@ namespace GalteDor
 
             private void AddHeaders(IEnumerable<string> headers, int newStartingIndex)
             {
-                // The Select is lazy, so each header's id is taken from the counter when GetField
-                // runs; headers added at index 2 get ids 2, 3 and so on.
-                foreach (var field in headers.Select(h => GetField(newStartingIndex++, h)))
+                // Headers added at index 2 become fields 2, 3 and so on, with those ids.
+                foreach (var field in headers.Select(h => GetField(newStartingIndex, h)))
                 {
                     if (newStartingIndex >= _layout.Fields.Count)
                         _layout.Fields.Add(field);
                     else
                         _layout.Fields.Insert(newStartingIndex, field);
+                    newStartingIndex++;
                 }
             }
 

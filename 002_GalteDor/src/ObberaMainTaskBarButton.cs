@@ -20,6 +20,16 @@ namespace GalteDor
             get { return taskbar; }
             set { taskbar = value; }
         }
+        /// <summary>
+        /// A click activates this button in its taskbar
+        /// </summary>
+        protected override void OnClick()
+        {
+            base.OnClick();
+            if (taskbar != null)
+                taskbar.ActivateButton(this);
+        }
+
         #region RoundedCorners
 
         public static readonly DependencyProperty RoundedCornersProperty =

@@ -106,8 +106,7 @@ namespace GalteDor.Controls.LineChart
             Size textSize = txTemp.DesiredSize;
             rightOffset = (textSize.Width / 2) + 2;
 
-            // The loops below reuse i and leave it at or above Ymax, so with a positive YTick this
-            // body runs once.
+            // The widest Y label sets the left margin of ChartCanvas.
             for (double i = Ymin; i <= Ymax; i += YTick)
             {
                 p = NormalizePoint(new Point(Xmin, i));
@@ -138,6 +137,7 @@ namespace GalteDor.Controls.LineChart
                 ChartCanvas.Height = Math.Abs(TextCanvas.Height - bottomOffset - (textSize.Height / 2));
 
                 #endregion
+            }
 
                 #region BorderRectangle
                 Rectangle rec = new Rectangle();
@@ -173,7 +173,7 @@ namespace GalteDor.Controls.LineChart
                 if (IsXGrid)
                 {
                     // IsXGrid controls the horizontal lines, which likewise skip Ymin and Ymax.
-                    for (i = Ymin + YTick; i < Ymax; i += YTick)
+                    for (double i = Ymin + YTick; i < Ymax; i += YTick)
                     {
                         gridLine = new Line();
                         AddLinePattern();
@@ -222,7 +222,7 @@ namespace GalteDor.Controls.LineChart
 
 
                 //y values/lines
-                for (i = Ymin; i < Ymax; i += YTick)
+                for (double i = Ymin; i < Ymax; i += YTick)
                 {
                     p = NormalizePoint(new Point(Xmin, i));
                     axisMarker = new Line();
@@ -263,8 +263,6 @@ namespace GalteDor.Controls.LineChart
                 tbTitel.Margin = new Thickness(leftOffset + 2, 2, 2, 2);
 
 
-
-            }
 
         }
 

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace GalteDorExample
+{
+    public partial class App : Application
+    {
+    }
+}

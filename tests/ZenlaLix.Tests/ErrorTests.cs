@@ -63,6 +63,28 @@ namespace ZenlaLix.Tests
 		}
 
 		[Fact]
+		public void ShowBalloonText_ShowsTheTextInATipAtTheControl()
+		{
+			Panel panel = new Panel();
+			using (new Host(panel, 300, 200))
+			{
+				int iBefore;
+				using (System.Drawing.Bitmap screen = Host.Screen(panel))
+					iBefore = Host.Count(screen, System.Drawing.SystemColors.Info);
+
+				Error.showBalloonText(panel, m_rm, 100, "c.txt");
+				for (int i = 0; i < 10; i++)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(30);
+				}
+
+				using (System.Drawing.Bitmap screen = Host.Screen(panel))
+					Assert.True(Host.Count(screen, System.Drawing.SystemColors.Info) > iBefore + 500);
+			}
+		}
+
+		[Fact]
 		public void TextEnterDialog_ReturnsTheEnteredText()
 		{
 			TextEnterDialog dialog = new TextEnterDialog("Name", "Enter a name", "first");

@@ -150,25 +150,25 @@ namespace ZenlaLix.Tests
 		{
 			TGraph graph = CreateDurationGraph();
 			TGraphItem item = AddCurve(graph, 1, Color.Red, 0);
-			AddCurve(graph, 2, Color.Blue, 0);
+			AddCurve(graph, 3, Color.Blue, 0);
 			using (new Host(graph, 600, 400))
 			{
 				graph.Refresh();
 				double dMin = item.Min;
 				double dMax = item.Max;
 
-				// drag over the middle of the plot: 70 + 460 * 0.25 .. 70 + 460 * 0.5
-				Input.Mouse(graph, "down", MouseButtons.Left, 185, 100);
-				Input.Mouse(graph, "move", MouseButtons.Left, 300, 250);
-				Input.Mouse(graph, "up", MouseButtons.Left, 300, 250);
+				// both axes are on the left, so the plot spans 12 ticks of 42 pixels: drag over 15.2 to 30.4 min
+				Input.Mouse(graph, "down", MouseButtons.Left, 198, 100);
+				Input.Mouse(graph, "move", MouseButtons.Left, 325, 250);
+				Input.Mouse(graph, "up", MouseButtons.Left, 325, 250);
 				ToolStripItem zoomIn = graph.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == "Zoom in");
 				zoomIn.PerformClick();
 				graph.ContextMenuStrip.Close();
 				graph.Refresh();
 
 				Assert.True(graph.IsZoomed);
-				Assert.InRange(graph.MinX, 14, 15);
-				Assert.InRange(graph.MaxX, 30, 31);
+				Assert.Equal(14, graph.MinX);
+				Assert.Equal(30, graph.MaxX);
 				Assert.True(item.Min > dMin && item.Max < dMax);
 
 				Input.Mouse(graph, "up", MouseButtons.Right, 300, 250);
@@ -200,7 +200,7 @@ namespace ZenlaLix.Tests
 				graph.ContextMenuStrip.Close();
 				Assert.True(graph.CrossHairMode);
 
-				// x 20 min lies at 70 + 460 / 3
+				// the point at 20 min lies at x 70 + 504 / 3, the nearest to the cursor
 				Input.Mouse(graph, "move", MouseButtons.None, 225, 200);
 
 				ToolTip toolTip = (ToolTip)typeof(TGraph).GetField("m_toolTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);

@@ -1691,7 +1691,8 @@ namespace ZenlaLix.Graph
       // The space to the right depends on whether we have one
       // axis or another one
       int iBorderRight = iBorderRight1;
-      if(m_items.Count > 1)
+      foreach(TGraphItem item in m_items)
+         if(item.Curve == 2 || item.Curve == 4)
 	      iBorderRight = iBorderLeft;
 
        // Pixels per tick for Y axis
@@ -1963,7 +1964,8 @@ namespace ZenlaLix.Graph
       // The space to the right depends on whether we have one
       // axis or another one
       int iBorderRight = iBorderRight1;
-      if(m_items.Count > 1)
+      foreach(TGraphItem item in m_items)
+         if(item.Curve == 2 || item.Curve == 4)
           iBorderRight = iBorderLeft;
 
       // Pixels per tick for Y axis

@@ -187,24 +187,24 @@ namespace System.Windows.Interactivity
 
         public static TriggerCollection GetTriggers(DependencyObject element)
         {
-            TriggerCollection triggers = (TriggerCollection)element.GetValue(TriggersProperty);
-            if (triggers == null)
-            {
-                triggers = new TriggerCollection(() => element);
-                element.SetValue(TriggersProperty, triggers);
-            }
-            return triggers;
+            return Get(element, TriggersProperty, () => new TriggerCollection(() => element));
         }
 
         public static BehaviorCollection GetBehaviors(DependencyObject element)
         {
-            BehaviorCollection behaviors = (BehaviorCollection)element.GetValue(BehaviorsProperty);
-            if (behaviors == null)
+            return Get(element, BehaviorsProperty, () => new BehaviorCollection(() => element));
+        }
+
+        /// <summary>The element's collection, made on first use.</summary>
+        private static T Get<T>(DependencyObject element, DependencyProperty property, Func<T> create) where T : class
+        {
+            T collection = (T)element.GetValue(property);
+            if (collection == null)
             {
-                behaviors = new BehaviorCollection(() => element);
-                element.SetValue(BehaviorsProperty, behaviors);
+                collection = create();
+                element.SetValue(property, collection);
             }
-            return behaviors;
+            return collection;
         }
     }
 }

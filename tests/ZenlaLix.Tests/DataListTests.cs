@@ -109,10 +109,12 @@ namespace ZenlaLix.Tests
 		public void DataSet_WritesDatesInTheColumnsFormat(TDateFormat format, string strFormat)
 		{
 			TDataList list = new TDataList();
-			list.AddColumn(m_rm, "Date", 100, "Date", TColumnOrder.date, format);
+			list.AddColumn(m_rm, "When", 100, "Date", TColumnOrder.date, format);
 			list.DataSet = CreateDataSet();
 
 			Assert.Equal(new DateTime(2026, 3, 1, 9, 30, 15).ToString(strFormat), list.Items[0].Text);
+			// a column without a caption in the resources is headed by its name
+			Assert.Equal("When", list.Columns[0].Text);
 		}
 
 		[Fact]

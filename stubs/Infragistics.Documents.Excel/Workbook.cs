@@ -65,8 +65,6 @@ namespace Infragistics.Documents.Excel
                 return item;
             }
         }
-
-        public int Count { get { return m_items.Count; } }
     }
 
     public class WorksheetRow

@@ -177,7 +177,8 @@ namespace ZenlaLix
                     }
                     else if (align == TextDrawAlign.LeftCentered)
                     {
-                        y += rectF.Height / 2;
+                        y += (rectF.Height - g.MeasureString("A", font).Height) / 2;
+                        sfPrinter.LineAlignment = StringAlignment.Near;
                     }
 
                     // write tokens

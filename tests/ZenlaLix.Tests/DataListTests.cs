@@ -306,6 +306,22 @@ namespace ZenlaLix.Tests
 		}
 
 		[Fact]
+		public void Export_FindsColumnsByTheCaptionTheyAreShownWith()
+		{
+			TDataList list = new TDataList();
+			list.AddColumn(m_rm, "Id", 50, "Id", TColumnOrder.numeric);
+			list.AddColumn(m_rm, "Value", 50, "Value", TColumnOrder.alphanumeric, " [kg]");
+			list.AddColumn(m_rm, "Remark", 50, "Name", TColumnOrder.alphanumeric);
+			list.DataSet = CreateDataSet();
+			Workbook workbook = new Workbook();
+			Worksheet sheet = workbook.Worksheets.Add("Export");
+			list.ExportVisibleEntries(workbook, "Id", RowExportType.VisibleRows);
+
+			Assert.Equal(new object[] { "Id", "Value [kg]", "Remark" }, Enumerable.Range(0, 3).Select(i => sheet.Rows[0].Cells[i].Value));
+			Assert.Equal(new object[] { "3", "*30", "c" }, Enumerable.Range(0, 3).Select(i => sheet.Rows[1].Cells[i].Value));
+		}
+
+		[Fact]
 		public void Export_OfCheckedRowsSkipsTheCheckBoxColumnAndRefusesAWorkbookWithoutSheet()
 		{
 			TDataList list = new TDataList();

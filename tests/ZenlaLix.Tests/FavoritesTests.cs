@@ -52,6 +52,19 @@ namespace ZenlaLix.Tests
 		}
 
 		[Fact]
+		public void Favorites_RepaintWhenAnItemIsAdded()
+		{
+			TFavorites favorites = new TFavorites();
+			using (new Host(favorites, 200, 60))
+			{
+				bool fInvalidated = false;
+				favorites.Invalidated += delegate { fInvalidated = true; };
+				favorites.Items.Add(Square(Color.Red), "First", 7);
+				Assert.True(fInvalidated);
+			}
+		}
+
+		[Fact]
 		public void Favorites_PaintTheHotItemInAColouredScheme()
 		{
 			TFavorites favorites = new TFavorites();

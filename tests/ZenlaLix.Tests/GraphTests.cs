@@ -88,6 +88,14 @@ namespace ZenlaLix.Tests
 		}
 
 		[Fact]
+		public void New_LabelsItsClockAxisInHours()
+		{
+			TGraph graph = new TGraph();
+			Assert.True(graph.ShowAbsoluteTime);
+			Assert.Equal("h", graph.UnitX);
+		}
+
+		[Fact]
 		public void Settings_ReadBackGiveThePreferredValues()
 		{
 			TGraph graph = new TGraph();
@@ -167,8 +175,9 @@ namespace ZenlaLix.Tests
 				graph.Refresh();
 
 				Assert.True(graph.IsZoomed);
+				// the axis reaches the rounded-up end of the selection
 				Assert.Equal(14, graph.MinX);
-				Assert.Equal(30, graph.MaxX);
+				Assert.Equal(32, graph.MaxX);
 				Assert.True(item.Min > dMin && item.Max < dMax);
 
 				Input.Mouse(graph, "up", MouseButtons.Right, 300, 250);

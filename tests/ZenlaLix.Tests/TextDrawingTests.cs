@@ -61,6 +61,19 @@ namespace ZenlaLix.Tests
 		}
 
 		[Fact]
+		public void Write_LeftCenteredPlacesSubscriptsAndSuperscriptsAsLeftDoes()
+		{
+			int iLower = Ink("E", TextDrawAlign.LeftCentered).Top - Ink("E", TextDrawAlign.Left).Top;
+			foreach (string strText in new[] { "E<sub>2</sub>", "E<sup>2</sup>" })
+			{
+				Rectangle left = Ink(strText, TextDrawAlign.Left);
+				Rectangle leftCentered = Ink(strText, TextDrawAlign.LeftCentered);
+				Assert.InRange(leftCentered.Top - left.Top, iLower - 1, iLower + 1);
+				Assert.InRange(leftCentered.Bottom - left.Bottom, iLower - 1, iLower + 1);
+			}
+		}
+
+		[Fact]
 		public void Write_JustifiesAllLinesButTheLast()
 		{
 			Rectangle ink = Ink("one two three four five six seven eight nine ten eleven twelve thirteen fourteen fifteen sixteen", TextDrawAlign.Justify);

@@ -1390,8 +1390,10 @@ namespace ZenlaLix.Controls
 			string	strName = string.Empty;
 			foreach (TDataListColumn tdlCol in m_columnList)
 			{
-				string strColumnName = Localize.GetText(tdlCol.ResourceManager,
+				string strColumnName = tdlCol.ResourceManager.GetString(
                     "Column."+tdlCol.ColumnName+".Text");
+				strColumnName = strColumnName == null ? tdlCol.ColumnName
+                    : strColumnName + tdlCol.AddName;
 				if ( strLocalizedColumnName == strColumnName )
 				{
 					strName = tdlCol.TableColumn;

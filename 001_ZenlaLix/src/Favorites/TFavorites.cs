@@ -108,14 +108,13 @@ namespace ZenlaLix.Favorites
         /// <returns></returns>
         public TFavoriteItem Add(Bitmap bitmap, string strText, int iIndex)
         {
-            // Appends at the end, so the new item's row is the old Count. No repaint is requested,
-            // so a visible control shows the item only after its next Invalidate or when Items is
-            // reassigned.
+            // Appends at the end, so the new item's row is the old Count, and repaints the control.
             TFavoriteItem item = new TFavoriteItem();
             item.Bitmap = bitmap;
             item.Text = strText;
             item.Index = iIndex;
             base.Add(item);
+            m_favorites.Invalidate();
             return item;
         }
 

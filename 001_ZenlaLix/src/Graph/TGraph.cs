@@ -115,7 +115,7 @@ namespace ZenlaLix.Graph
           m_iLineWidth = 1;
 
           // The default unit displayed on the X axis
-          m_strUnitX = Obbera.Base.Localize.GetText(m_rm, "Graph.Minutes.Text");
+          m_strUnitX = Obbera.Base.Localize.GetText(m_rm, "Graph.Hours.Text");
 
           // The standard time to use for the graph
           m_startTime = System.DateTime.Now;
@@ -654,7 +654,7 @@ namespace ZenlaLix.Graph
 
       // set X axes value
       m_dMinX = dTick * (int)(dMinXActual / dTick);
-      m_dMaxX = dTick * (int)((dMaxXActual + 0.9999 * dTick) / dTick) + m_dMinX;
+      m_dMaxX = dTick * (int)((dMinXActual + dMaxXActual + 0.9999 * dTick) / dTick);
 
       int iNewTicks = (int)((MaxX - MinX) / dTick + 0.5);
       if(iNewTicks > 0)

@@ -204,10 +204,11 @@ namespace Infragistics.Windows.DataPresenter
         public object CalculateSummary(Field field, string strCalculatorName)
         {
             SummaryCalculator calculator = SummaryCalculator.RegisteredCalculators.First(c => c.Name == strCalculatorName);
-            calculator.BeginCalculation();
+            SummaryResult result = new SummaryResult();
+            calculator.BeginCalculation(result);
             foreach (Record record in m_records)
-                calculator.Aggregate(field.GetValue(record.DataItem));
-            return calculator.EndCalculation();
+                calculator.Aggregate(field.GetValue(record.DataItem), result, record);
+            return calculator.EndCalculation(result);
         }
 
         private static void OnDataSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -219,6 +220,11 @@ namespace Infragistics.Windows.DataPresenter
     }
 
     public class XamDataGrid : DataPresenterBase
+    {
+    }
+
+    /// <summary>One run of a calculator over a field; the calculators here keep their running values themselves.</summary>
+    public class SummaryResult
     {
     }
 
@@ -267,11 +273,17 @@ namespace Infragistics.Windows.DataPresenter
 
         public abstract string Name { get; }
 
-        public abstract void BeginCalculation();
+        public abstract string DisplayName { get; }
 
-        public abstract void Aggregate(object dataValue);
+        public abstract string Description { get; }
 
-        public abstract object EndCalculation();
+        public abstract bool CanProcessDataType(Type dataType);
+
+        public abstract void BeginCalculation(SummaryResult summaryResult);
+
+        public abstract void Aggregate(object dataValue, SummaryResult summaryResult, Record record);
+
+        public abstract object EndCalculation(SummaryResult summaryResult);
 
         private class ExtremeCalculator : SummaryCalculator
         {
@@ -290,19 +302,34 @@ namespace Infragistics.Windows.DataPresenter
                 get { return m_strName; }
             }
 
-            public override void BeginCalculation()
+            public override string DisplayName
+            {
+                get { return m_strName; }
+            }
+
+            public override string Description
+            {
+                get { return m_strName + " of the values"; }
+            }
+
+            public override bool CanProcessDataType(Type dataType)
+            {
+                return typeof(IComparable).IsAssignableFrom(dataType);
+            }
+
+            public override void BeginCalculation(SummaryResult summaryResult)
             {
                 m_extreme = null;
             }
 
-            public override void Aggregate(object dataValue)
+            public override void Aggregate(object dataValue, SummaryResult summaryResult, Record record)
             {
                 IComparable value = dataValue as IComparable;
                 if (value != null && (m_extreme == null || Math.Sign(value.CompareTo(m_extreme)) == m_iSign))
                     m_extreme = value;
             }
 
-            public override object EndCalculation()
+            public override object EndCalculation(SummaryResult summaryResult)
             {
                 return m_extreme;
             }

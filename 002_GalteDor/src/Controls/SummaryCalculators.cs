@@ -13,12 +13,20 @@ namespace GalteDor.Controls
     {
         private readonly List<double> m_values = new List<double>();
 
-        public override void BeginCalculation()
+        /// <summary>
+        /// Numbers, and text or other values that may hold one; not flags or dates
+        /// </summary>
+        public override bool CanProcessDataType(Type dataType)
+        {
+            return dataType != typeof(bool) && dataType != typeof(DateTime);
+        }
+
+        public override void BeginCalculation(SummaryResult summaryResult)
         {
             m_values.Clear();
         }
 
-        public override void Aggregate(object dataValue)
+        public override void Aggregate(object dataValue, SummaryResult summaryResult, Record record)
         {
             double value;
             if (dataValue == null || dataValue is bool || dataValue is DateTime)
@@ -30,7 +38,7 @@ namespace GalteDor.Controls
         /// <summary>
         /// The summary, or null for a column without numbers
         /// </summary>
-        public override object EndCalculation()
+        public override object EndCalculation(SummaryResult summaryResult)
         {
             if (m_values.Count == 0)
                 return null;
@@ -47,6 +55,16 @@ namespace GalteDor.Controls
             get { return "Minimum"; }
         }
 
+        public override string DisplayName
+        {
+            get { return "Minimum"; }
+        }
+
+        public override string Description
+        {
+            get { return "The smallest number of the column"; }
+        }
+
         protected override double Summarize(List<double> values)
         {
             return values.Min();
@@ -60,6 +78,16 @@ namespace GalteDor.Controls
             get { return "Maximum"; }
         }
 
+        public override string DisplayName
+        {
+            get { return "Maximum"; }
+        }
+
+        public override string Description
+        {
+            get { return "The largest number of the column"; }
+        }
+
         protected override double Summarize(List<double> values)
         {
             return values.Max();
@@ -71,6 +99,16 @@ namespace GalteDor.Controls
         public override string Name
         {
             get { return "Average"; }
+        }
+
+        public override string DisplayName
+        {
+            get { return "Average"; }
+        }
+
+        public override string Description
+        {
+            get { return "The mean of the column's numbers"; }
         }
 
         protected override double Summarize(List<double> values)
@@ -87,6 +125,16 @@ namespace GalteDor.Controls
         public override string Name
         {
             get { return "StdDev"; }
+        }
+
+        public override string DisplayName
+        {
+            get { return "Standard deviation"; }
+        }
+
+        public override string Description
+        {
+            get { return "The sample standard deviation of the column's numbers"; }
         }
 
         protected override double Summarize(List<double> values)

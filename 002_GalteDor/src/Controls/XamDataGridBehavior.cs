@@ -103,30 +103,39 @@ namespace GalteDor.Controls
             AdornerLayer layer = AdornerLayer.GetAdornerLayer(element);
             if (request.AdorningEditor == null || layer == null)
                 return;
-            EditorAdorner adorner = new EditorAdorner(element, request.AdorningEditor);
-            layer.Add(adorner);
-            request.AdorningEditor.LostKeyboardFocus += delegate { layer.Remove(adorner); };
+            layer.Add(new EditorAdorner(element, request.AdorningEditor, layer));
             request.AdorningEditor.Focus();
             e.Handled = true;
         }
 
         /// <summary>
-        /// Shows one editor over the whole of its adorned element
+        /// Shows one editor over the whole of its adorned element; when the editor loses the
+        /// keyboard focus, leaves the layer and lets the editor go, so that it can be shown again
         /// </summary>
         private class EditorAdorner : Adorner
         {
             private readonly FrameworkElement m_editor;
+            private readonly AdornerLayer m_layer;
 
-            public EditorAdorner(UIElement adornedElement, FrameworkElement editor)
+            public EditorAdorner(UIElement adornedElement, FrameworkElement editor, AdornerLayer layer)
                 : base(adornedElement)
             {
                 m_editor = editor;
+                m_layer = layer;
                 AddVisualChild(editor);
+                editor.LostKeyboardFocus += OnEditorLostKeyboardFocus;
+            }
+
+            private void OnEditorLostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+            {
+                m_editor.LostKeyboardFocus -= OnEditorLostKeyboardFocus;
+                m_layer.Remove(this);
+                RemoveVisualChild(m_editor);
             }
 
             protected override int VisualChildrenCount
             {
-                get { return 1; }
+                get { return VisualTreeHelper.GetParent(m_editor) == this ? 1 : 0; }
             }
 
             protected override Visual GetVisualChild(int index)

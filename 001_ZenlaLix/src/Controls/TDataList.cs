@@ -391,18 +391,7 @@ namespace ZenlaLix.Controls
 				{
 					for (int i = 0; i < m_columnList.Count; i++)
 					{
-						TDataListColumn tdlCol = m_columnList[i];
-						string columnCaption = tdlCol.ResourceManager.GetString(
-                            "Column." + tdlCol.ColumnName + ".Text");
-						if ( columnCaption == null )
-						{
-							columnCaption = tdlCol.ColumnName;
-						}
-						else
-						{
-							columnCaption += tdlCol.AddName;
-						}
-						if ( !this.Columns[i].Text.Equals(columnCaption) )
+						if ( !this.Columns[i].Text.Equals(GetColumnCaption(m_columnList[i])) )
 						{
 							fNewColumns = true;
 							break;
@@ -414,19 +403,8 @@ namespace ZenlaLix.Controls
 					Clear();
 					foreach ( TDataListColumn tdlCol in m_columnList )
 					{
-						string columnCaption = tdlCol.ResourceManager.GetString("Column." + 
-                            tdlCol.ColumnName + ".Text");
-						if ( columnCaption == null )
-						{
-							// avoid exceptions
-							this.Columns.Add(tdlCol.ColumnName, 0, 
-											 System.Windows.Forms.HorizontalAlignment.Left);
-						}
-						else
-						{
-							this.Columns.Add(columnCaption + tdlCol.AddName, 0, 
-									 System.Windows.Forms.HorizontalAlignment.Left);
-						}
+						this.Columns.Add(GetColumnCaption(tdlCol), 0, 
+								 System.Windows.Forms.HorizontalAlignment.Left);
 					}
 					SetColumnSize();
 				}
@@ -1385,16 +1363,28 @@ namespace ZenlaLix.Controls
 		}
         
 		//***************************************************************
+		/// <summary>
+		/// Header of a column: its caption in the resources with its AddName, or its name where
+		/// the resources have no caption
+		/// </summary>
+		private static string GetColumnCaption(TDataListColumn tdlCol)
+		{
+			string strCaption = tdlCol.ResourceManager.GetString(
+                "Column." + tdlCol.ColumnName + ".Text");
+			if ( strCaption == null )
+			{
+				return tdlCol.ColumnName;
+			}
+			return strCaption + tdlCol.AddName;
+		}
+
+		//***************************************************************
 		public string GetTableColumnName(string strLocalizedColumnName)
 		{
 			string	strName = string.Empty;
 			foreach (TDataListColumn tdlCol in m_columnList)
 			{
-				string strColumnName = tdlCol.ResourceManager.GetString(
-                    "Column."+tdlCol.ColumnName+".Text");
-				strColumnName = strColumnName == null ? tdlCol.ColumnName
-                    : strColumnName + tdlCol.AddName;
-				if ( strLocalizedColumnName == strColumnName )
+				if ( strLocalizedColumnName == GetColumnCaption(tdlCol) )
 				{
 					strName = tdlCol.TableColumn;
 					break;

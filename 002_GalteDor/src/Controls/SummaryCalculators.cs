@@ -12,6 +12,31 @@ namespace GalteDor.Controls
     public abstract class NumericSummaryCalculator : SummaryCalculator
     {
         private readonly List<double> m_values = new List<double>();
+        private readonly string m_strName;
+        private readonly string m_strDisplayName;
+        private readonly string m_strDescription;
+
+        protected NumericSummaryCalculator(string strName, string strDisplayName, string strDescription)
+        {
+            m_strName = strName;
+            m_strDisplayName = strDisplayName;
+            m_strDescription = strDescription;
+        }
+
+        public override string Name
+        {
+            get { return m_strName; }
+        }
+
+        public override string DisplayName
+        {
+            get { return m_strDisplayName; }
+        }
+
+        public override string Description
+        {
+            get { return m_strDescription; }
+        }
 
         /// <summary>
         /// Numbers, and text or other values that may hold one; not flags or dates
@@ -29,7 +54,7 @@ namespace GalteDor.Controls
         public override void Aggregate(object dataValue, SummaryResult summaryResult, Record record)
         {
             double value;
-            if (dataValue == null || dataValue is bool || dataValue is DateTime)
+            if (dataValue == null || !CanProcessDataType(dataValue.GetType()))
                 return;
             if (double.TryParse(Convert.ToString(dataValue, CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out value))
                 m_values.Add(value);
@@ -50,19 +75,9 @@ namespace GalteDor.Controls
 
     public class MinimumCalculator : NumericSummaryCalculator
     {
-        public override string Name
+        public MinimumCalculator()
+            : base("Minimum", "Minimum", "The smallest number of the column")
         {
-            get { return "Minimum"; }
-        }
-
-        public override string DisplayName
-        {
-            get { return "Minimum"; }
-        }
-
-        public override string Description
-        {
-            get { return "The smallest number of the column"; }
         }
 
         protected override double Summarize(List<double> values)
@@ -73,19 +88,9 @@ namespace GalteDor.Controls
 
     public class MaximumCalculator : NumericSummaryCalculator
     {
-        public override string Name
+        public MaximumCalculator()
+            : base("Maximum", "Maximum", "The largest number of the column")
         {
-            get { return "Maximum"; }
-        }
-
-        public override string DisplayName
-        {
-            get { return "Maximum"; }
-        }
-
-        public override string Description
-        {
-            get { return "The largest number of the column"; }
         }
 
         protected override double Summarize(List<double> values)
@@ -96,19 +101,9 @@ namespace GalteDor.Controls
 
     public class AverageCalculator : NumericSummaryCalculator
     {
-        public override string Name
+        public AverageCalculator()
+            : base("Average", "Average", "The mean of the column's numbers")
         {
-            get { return "Average"; }
-        }
-
-        public override string DisplayName
-        {
-            get { return "Average"; }
-        }
-
-        public override string Description
-        {
-            get { return "The mean of the column's numbers"; }
         }
 
         protected override double Summarize(List<double> values)
@@ -122,19 +117,9 @@ namespace GalteDor.Controls
     /// </summary>
     public class StdDevCalculator : NumericSummaryCalculator
     {
-        public override string Name
+        public StdDevCalculator()
+            : base("StdDev", "Standard deviation", "The sample standard deviation of the column's numbers")
         {
-            get { return "StdDev"; }
-        }
-
-        public override string DisplayName
-        {
-            get { return "Standard deviation"; }
-        }
-
-        public override string Description
-        {
-            get { return "The sample standard deviation of the column's numbers"; }
         }
 
         protected override double Summarize(List<double> values)

@@ -194,6 +194,16 @@ namespace ZenlaLix
                         }
                     }
                 }
+
+                // release the sub- and superscript fonts made for this call
+                foreach (StringToken token in tokens)
+                {
+                    if (token.Font != font)
+                    {
+                        token.Font.Dispose();
+                    }
+                }
+                sfPrinter.Dispose();
             }
         }
 
@@ -210,7 +220,9 @@ namespace ZenlaLix
                 return;
             }
 
-            g.Clip = new Region(rectF);
+            // the words are kept within rectF and the caller's clip, which is given back at the end
+            Region clipCaller = g.Clip;
+            g.SetClip(rectF, System.Drawing.Drawing2D.CombineMode.Intersect);
             StringFormat sfPrinter = new StringFormat(StringFormat.GenericTypographic);
             sfPrinter.FormatFlags = StringFormatFlags.FitBlackBox | StringFormatFlags.LineLimit | StringFormatFlags.NoClip;
             sfPrinter.Alignment = StringAlignment.Near;
@@ -283,7 +295,9 @@ namespace ZenlaLix
                     fPosY += fHeight;
                 }
             }
-            g.ResetClip();
+            g.Clip = clipCaller;
+            clipCaller.Dispose();
+            sfPrinter.Dispose();
         }
 
         public static int MeasureDisplayStringWidth(Graphics graphics, string text, Font font)
@@ -301,6 +315,8 @@ namespace ZenlaLix
 
             regions = graphics.MeasureCharacterRanges(text, font, rect, format);
             rect = regions[0].GetBounds(graphics);
+            regions[0].Dispose();
+            format.Dispose();
 
             return (int)(rect.Right + 0 * 1.0f);
         }

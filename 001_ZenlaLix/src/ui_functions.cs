@@ -12,18 +12,18 @@ namespace ZenlaLix
 	{
 		public static DialogResult Show(String strText)
 		{
-			TMessageBoxForm messageBoxForm = new TMessageBoxForm(null, strText, String.Empty, MessageBoxButtons.OK, MessageBoxIcon.None);
-			return messageBoxForm.ShowDialog();
+			using (TMessageBoxForm messageBoxForm = new TMessageBoxForm(null, strText, String.Empty, MessageBoxButtons.OK, MessageBoxIcon.None))
+				return messageBoxForm.ShowDialog();
 		}
 		public static DialogResult Show(String strText, String strHeader, MessageBoxButtons buttons, MessageBoxIcon icon)
 		{
-			TMessageBoxForm messageBoxForm = new TMessageBoxForm(null, strText, strHeader, buttons, icon);
-			return messageBoxForm.ShowDialog();
+			using (TMessageBoxForm messageBoxForm = new TMessageBoxForm(null, strText, strHeader, buttons, icon))
+				return messageBoxForm.ShowDialog();
 		}
         public static DialogResult Show(Control window, String strText, String strHeader, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            TMessageBoxForm messageBoxForm = new TMessageBoxForm(window, strText, strHeader, buttons, icon);
-            return messageBoxForm.ShowDialog();
+            using (TMessageBoxForm messageBoxForm = new TMessageBoxForm(window, strText, strHeader, buttons, icon))
+                return messageBoxForm.ShowDialog(window);
         }
 	}
 
@@ -47,7 +47,7 @@ namespace ZenlaLix
 			MaximizeBox = false;
             MinimizeBox = false;
             ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterScreen;
+            StartPosition = window != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
 			Width = 550;
 			BackColor = UIDefaults.BackColor;
 			TopMost = true;

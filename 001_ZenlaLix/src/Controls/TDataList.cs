@@ -540,7 +540,16 @@ namespace ZenlaLix.Controls
 									}
 									fFirst = false;
 								}
-								catch{}
+								catch
+								{
+									// a row without the column, or a value that fails, leaves its cell empty, so
+									// the later values stay in their columns
+									if ( !fFirst )
+									{
+										item.SubItems.Add(string.Empty);
+									}
+									fFirst = false;
+								}
 							}
 							if ( m_iOrderColumn >= 0 && m_bShadowOrderColumn )
 							{
@@ -967,6 +976,7 @@ namespace ZenlaLix.Controls
 			dlg.ShownColumns = list;
 			if ( DialogResult.OK != dlg.ShowDialog() )
 			{
+				dlg.Dispose();
                 return;
 			}
 			m_fResize = false;
@@ -1082,6 +1092,7 @@ namespace ZenlaLix.Controls
 						// make magenta area transparent
 						arrowBitmap.MakeTransparent(Color.Magenta);
 						g.DrawImage(arrowBitmap, e.Bounds.X + 4, e.Bounds.Y + 3, 10, 10);
+						arrowBitmap.Dispose();
 					}
 					RectangleF rect = new Rectangle(
 						e.Bounds.X + 5 + iArrowWidth, e.Bounds.Y + 1, 
@@ -1095,6 +1106,7 @@ namespace ZenlaLix.Controls
 					{
 						if ( brushFont != null )
 							((IDisposable)brushFont).Dispose();
+						drawFormat.Dispose();
 					}
 				}
 			}
@@ -1156,6 +1168,7 @@ namespace ZenlaLix.Controls
 							{
 								if ( brush != null )
 									((IDisposable)brush).Dispose();
+								g.Dispose();
 							}
 						}
 						catch
@@ -1170,6 +1183,11 @@ namespace ZenlaLix.Controls
 		{
 			ResourceManager rm = new ResourceManager("ZenlaLix.ZenlaLix", this.GetType().Assembly);
 
+			foreach ( ToolStripItem oldItem in m_contextMenuStrip.Items )
+			{
+				if ( oldItem.Image != null )
+					oldItem.Image.Dispose();
+			}
 			m_contextMenuStrip.Items.Clear();
 
 			ToolStripMenuItem display = new ToolStripMenuItem();

@@ -370,9 +370,11 @@ namespace ZenlaLix.Favorites
                                     // two pixels above its shadow.
                                     graphics.DrawImage(bmph, left + 1, top + 1);
                                     graphics.DrawImageUnscaled(Bitmap, left - 1, top - 1);
+                                    bmph.Dispose();
                                 }
                                 else
                                     graphics.DrawImageUnscaled(Bitmap, iTop, m_iHeightItem * i + iTop);
+                                Bitmap.Dispose();
                             }
 
                             // Text
@@ -400,9 +402,9 @@ namespace ZenlaLix.Favorites
         /// <param name="e">event arguments</param>
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            // Rows come from integer division: Y 75 at height 60 gives row 1. The range check
-            // drops clicks below the last item.
-            int iItem = e.Y / m_iHeightItem;
+            // Rows come from integer division: Y 75 at height 60 gives row 1. A Y above the control
+            // gives -1, and the range check drops it as it drops clicks below the last item.
+            int iItem = e.Y < 0 ? -1 : e.Y / m_iHeightItem;
             if (iItem >= 0 && iItem < m_items.Count)
             {
                 if (e.Button == MouseButtons.Left)
@@ -429,9 +431,9 @@ namespace ZenlaLix.Favorites
         /// </summary>
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            // The division gives the row, and the HotItem setter turns a row past the end into -1
-            // and repaints only on a change.
-            HotItem = e.Y / m_iHeightItem;
+            // The division gives the row, a Y above the control gives -1, and the HotItem setter
+            // turns a row past the end into -1 and repaints only on a change.
+            HotItem = e.Y < 0 ? -1 : e.Y / m_iHeightItem;
             base.OnMouseMove(e);
         }
 

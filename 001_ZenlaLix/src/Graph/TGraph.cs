@@ -173,6 +173,8 @@ namespace ZenlaLix.Graph
          {
             components.Dispose();
          }
+         if(disposing)
+            m_toolTip.Dispose();
 
          // Remove all items
          m_items.Clear();
@@ -1630,6 +1632,7 @@ namespace ZenlaLix.Graph
 
       // Return the finished graph
       printFont.Dispose();
+      g.Dispose();
       return printBitmap;
       }
       catch
@@ -1677,13 +1680,17 @@ namespace ZenlaLix.Graph
               m_iRubberLeft, m_iRubberTop, m_iRubberRight, m_iRubberBottom);
         }
         else if (e.X == m_iRubberLeft && e.Y == m_iRubberTop)
+        {
+           g.Dispose();
            return;
+        }
 
         m_bRubberAvailable = true;
         m_iRubberRight = e.X;
         m_iRubberBottom = e.Y;
         rubberband.DrawXORRectangle(g,
            m_iRubberLeft, m_iRubberTop, m_iRubberRight, m_iRubberBottom);
+        g.Dispose();
 
         return;
       }
@@ -1839,6 +1846,7 @@ namespace ZenlaLix.Graph
          m_iLastCrosshairX = xnear;
          m_iLastCrosshairY = ynear;
          m_toolTip.SetToolTip( this, curveData);
+         g.Dispose();
       }
       else
       {

@@ -46,7 +46,7 @@ namespace GalteDor
             // The DataContext is captured here and is expected to have an OnMouseEnter method; a
             // later DataContext change does not retarget this action.
             trigger.Actions.Add(new CallMethodAction { MethodName = "OnMouseEnter", TargetObject = AssociatedObject.DataContext });
-            trigger.Actions.Add(CreateChangePropertyAction("Opacity", 100));
+            trigger.Actions.Add(CreateChangePropertyAction("Opacity", 1.0));
            
             trigger.Actions.Add(CreateChangePropertyAction("Width", 60));
             trigger.Actions.Add(CreateChangePropertyAction("Height", 60));
@@ -56,7 +56,7 @@ namespace GalteDor
         {
             EventTrigger trigger = new EventTrigger("MouseLeave");
             trigger.Actions.Add(new CallMethodAction { MethodName = "OnMouseLeave", TargetObject = AssociatedObject.DataContext });
-            trigger.Actions.Add(CreateChangePropertyAction("Opacity", 60));
+            trigger.Actions.Add(CreateChangePropertyAction("Opacity", 0.6));
             trigger.Actions.Add(CreateChangePropertyAction("Width", 50));
             trigger.Actions.Add(CreateChangePropertyAction("Height", 50));
             return trigger;

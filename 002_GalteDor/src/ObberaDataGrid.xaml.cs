@@ -1,7 +1,7 @@
 /*
  * Extends the Infragistics data grid so that its columns are rebuilt from a bindable list of
  * header strings and then follow that list's change notifications. Setting Headers creates a
- * HeadersChangeHandler for the grid and stores it in a static dictionary keyed by the grid. The
+ * HeadersChangeHandler for the grid and stores it in a static weak table keyed by the grid. The
  * handler builds a fresh FieldLayout, replaces the grid's layouts with it, and then adds, removes
  * or moves fields as the collection changes. Each column is an unbound field bound by an indexer
  * path, so records are read by position. The constructor also swaps in custom summary calculators,
@@ -14,6 +14,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -28,10 +29,11 @@ namespace GalteDor
     {
         /// <summary>
         /// Holds the one live handler per grid, so that a later Headers value can detach the
-        /// earlier handler from its collection before a new one is built.
+        /// earlier handler from its collection before a new one is built. The table keeps neither
+        /// the grid nor its handler alive once the grid is gone.
         /// </summary>
-        private static readonly ConcurrentDictionary<DependencyObject, HeadersChangeHandler> _headerHandlers =
-            new ConcurrentDictionary<DependencyObject, HeadersChangeHandler>();
+        private static readonly ConditionalWeakTable<DependencyObject, HeadersChangeHandler> _headerHandlers =
+            new ConditionalWeakTable<DependencyObject, HeadersChangeHandler>();
 
         /// <summary>
         /// Registered under the name Headers to match the CLR wrapper, and given no default value,
@@ -108,18 +110,18 @@ namespace GalteDor
             if (e.OldValue != null && e.OldValue.Equals(e.NewValue))
                 return;
 
-            var columnNames = (ObservableCollection<string>) e.NewValue;
+            // A null value, as from a binding source that clears it, gives a grid without columns.
+            var columnNames = (ObservableCollection<string>) e.NewValue ?? new ObservableCollection<string>();
             var grid = (ObberaDataGrid) d;
-            // AddOrUpdate either creates the grid's first handler, or disposes the existing one so
-            // it stops listening to the old collection and then creates a new handler that
-            // rebuilds the layout.
-            _headerHandlers.AddOrUpdate(d,
-                                        _ => new HeadersChangeHandler(columnNames, grid),
-                                        (_, oldHandler) =>
-                                            {
-                                                oldHandler.Dispose();
-                                                return new HeadersChangeHandler(columnNames, grid);
-                                            });
+            // An existing handler is disposed so it stops listening to the old collection, then a
+            // new handler rebuilds the layout.
+            HeadersChangeHandler oldHandler;
+            if (_headerHandlers.TryGetValue(d, out oldHandler))
+            {
+                oldHandler.Dispose();
+                _headerHandlers.Remove(d);
+            }
+            _headerHandlers.Add(d, new HeadersChangeHandler(columnNames, grid));
         }
 
         public void ShowLastRecord()

@@ -158,15 +158,15 @@ namespace GalteDor
                     // Top right corner
                     case ResizeType.WidthHeightTopRight:
                         // Width follows the pointer as on the right edge, while height is taken
-                        // from the top as in HeightTop; both are tried only when the width is
-                        // positive and the remaining height is not negative, and then each is
-                        // checked against its own minimum.
+                        // from the top as in HeightTop; both are tried only when the width and
+                        // the remaining height are positive, and then each is checked against
+                        // its own minimum.
                         newWidth = e.GetPosition(myWindow).X + 5; // width
                         newY = e.GetPosition(myWindow).Y + 5; // height
                         newTop = myWindow.Top + newY;
                         diff_ActualHeight_NewY = myWindow.ActualHeight - newY;
 
-                        if (newWidth > 0 && diff_ActualHeight_NewY >= 0)
+                        if (newWidth > 0 && diff_ActualHeight_NewY > 0)
                         {
                             if (newWidth >= myWindow.MinWidth)
                             {

@@ -75,14 +75,14 @@ namespace GalteDor
             // so clicks on it are ignored.
             if (headerClicked != null && headerClicked.Role != GridViewColumnHeaderRole.Padding)
             {
-                // A different header gives the previously sorted header back its plain Header
-                // template and starts at ascending.
+                // A different header starts at ascending; if it can sort, the previously sorted
+                // header gets back its plain Header template.
                 if (headerClicked != lastHeaderClicked)
                 {
                     direction = ListSortDirection.Ascending;
 
                     // Remove prior styling from the last sort element.
-                    if (lastHeaderClicked != null)
+                    if (lastHeaderClicked != null && !string.IsNullOrEmpty(GetSortPropertyName(headerClicked.Column)))
                     {
                         DataTemplate prevTemplate = resources["Header"] as DataTemplate;
                         lastHeaderClicked.Column.HeaderTemplate = prevTemplate;

@@ -26,15 +26,14 @@ namespace GalteDor
         }
 
         /// <summary>
-        /// Adds the button, unselected, to both the list and the panel, and forgets the current
-        /// selection, so the next ActivateButton call sets the clicked button without clearing
-        /// another one.
+        /// Adds the button, unselected, to both the list and the panel, and clears the current
+        /// selection, so the next ActivateButton call sets the clicked button as the only one.
         /// </summary>
         public void AddButton(ObberaMainTaskBarButton button)
         {
             mMainButtons.Add(button);
             button.Selected = false;
-            m_buttonSelected = null;
+            ActivateButton(null);
             StackPanelBar.Children.Add(button);
             button.TaskBar = this;
         }

@@ -43,47 +43,56 @@ namespace GalteDor
         public int CheckedIndex
         {
             get { return ((int)GetValue(CheckedIndexProperty)); }
-            // Checks the button that matches 0, 1 or 2, while any other value, such as -1 from the
-            // handler, is stored without touching the buttons. Re-checking an already checked
-            // button changes nothing, so the handler's call to this setter does not loop.
-            set
-            {
-                if (value == 0) { LeftRadioButton.IsChecked = true; }
-                else if (value == 1) { MiddleRadioButton.IsChecked = true; }
-                else if (value == 2) { RightRadioButton.IsChecked = true; }
-
-                SetValue(CheckedIndexProperty, value);
-            }
+            set { SetValue(CheckedIndexProperty, value); }
         }
 
         public string[] RadioButtonLabels
         {
             get { return ((string[])GetValue(RadioButtonLabelsProperty)); }
-            // Labels are copied to the buttons only when at least three strings are given. A
-            // shorter array is still stored but leaves the labels as they were, and a null array
-            // throws on Length.
-            set 
-            {
-                if (value.Length >= 3)
-                {
-                    LeftRadioButton.Content = value[0];
-                    MiddleRadioButton.Content = value[1];
-                    RightRadioButton.Content = value[2];
-                }
-                SetValue(RadioButtonLabelsProperty, value); 
-            }
+            set { SetValue(RadioButtonLabelsProperty, value); }
         }
         /// <summary>
-        /// Registered without metadata, so the default index is 0 and no property-changed callback
-        /// runs; the event comes from the check handler instead.
+        /// The default index is 0. However it is set, through the property, a binding, a style or
+        /// markup, the callback checks the matching button; the event comes from the check
+        /// handler.
         /// </summary>
         public static readonly DependencyProperty CheckedIndexProperty =
             DependencyProperty.Register("CheckedIndex", typeof(int),
-            typeof(ObberaTripleRadioButtonGroup));
+            typeof(ObberaTripleRadioButtonGroup), new PropertyMetadata(0, OnCheckedIndexPropertyChanged));
 
         public static readonly DependencyProperty RadioButtonLabelsProperty =
             DependencyProperty.Register("RadioButtonLabels", typeof(string[]),
-            typeof(ObberaTripleRadioButtonGroup));
+            typeof(ObberaTripleRadioButtonGroup), new PropertyMetadata(OnRadioButtonLabelsChanged));
+
+        /// <summary>
+        /// Checks the button that matches 0, 1 or 2, while any other value, such as -1 from the
+        /// handler, is stored without touching the buttons. Re-checking an already checked button
+        /// changes nothing, so the handler's update of the index does not loop.
+        /// </summary>
+        private static void OnCheckedIndexPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        {
+            ObberaTripleRadioButtonGroup group = (ObberaTripleRadioButtonGroup)obj;
+            int value = (int)args.NewValue;
+            if (value == 0) { group.LeftRadioButton.IsChecked = true; }
+            else if (value == 1) { group.MiddleRadioButton.IsChecked = true; }
+            else if (value == 2) { group.RightRadioButton.IsChecked = true; }
+        }
+
+        /// <summary>
+        /// Labels are copied to the buttons only when at least three strings are given. A null or
+        /// shorter array is still stored but leaves the labels as they were.
+        /// </summary>
+        private static void OnRadioButtonLabelsChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+        {
+            ObberaTripleRadioButtonGroup group = (ObberaTripleRadioButtonGroup)obj;
+            string[] value = (string[])args.NewValue;
+            if (value != null && value.Length >= 3)
+            {
+                group.LeftRadioButton.Content = value[0];
+                group.MiddleRadioButton.Content = value[1];
+                group.RightRadioButton.Content = value[2];
+            }
+        }
 
         public static readonly RoutedEvent CheckedIndexChangedEvent =
             EventManager.RegisterRoutedEvent("CheckedIndexChanged", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<int>), typeof(ObberaTripleRadioButtonGroup));
@@ -119,15 +128,17 @@ namespace GalteDor
             else if (MiddleRadioButton.IsChecked.Value) { currentCheckedIndex = 1; }
             else if (RightRadioButton.IsChecked.Value) { currentCheckedIndex = 2; }
 
-            CheckedIndex = currentCheckedIndex;
+            // SetCurrentValue keeps a binding on CheckedIndex in place.
+            SetCurrentValue(CheckedIndexProperty, currentCheckedIndex);
 
             DependencyPropertyChangedEventArgs argsChecked = 
                 new DependencyPropertyChangedEventArgs(ObberaTripleRadioButtonGroup.CheckedIndexProperty,
                 lastCheckedIndex, currentCheckedIndex);
 
-            // Raised on every call, even when the old and new index are equal, as when the second
-            // of two events for one switch finds the index already updated.
-            ThrowCheckedIndexChangedEvent(this, argsChecked);
+            // Raised only on a change, so the second of two events for one switch, which finds the
+            // index already updated, raises nothing.
+            if (currentCheckedIndex != lastCheckedIndex)
+                ThrowCheckedIndexChangedEvent(this, argsChecked);
 
             // Kept so that the next event reports this as its old value; the constructor replaces
             // the field's -1 initializer with 0.

@@ -222,7 +222,7 @@ namespace GalteDor.Controls.LineChart
 
 
                 //y values/lines
-                for (double i = Ymin; i < Ymax; i += YTick)
+                for (double i = Ymin; i <= Ymax; i += YTick)
                 {
                     p = NormalizePoint(new Point(Xmin, i));
                     axisMarker = new Line();

@@ -9,7 +9,6 @@
  * to any data context that can inspect them.
  */
 using System;
-using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Collections.Generic;

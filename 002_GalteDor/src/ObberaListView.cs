@@ -75,6 +75,10 @@ namespace GalteDor
             // so clicks on it are ignored.
             if (headerClicked != null && headerClicked.Role != GridViewColumnHeaderRole.Padding)
             {
+                // Read from the column, not the header, so the attached property must be set on
+                // the GridViewColumn.
+                string sortBy = GetSortPropertyName(headerClicked.Column);
+
                 // A different header starts at ascending; if it can sort, the previously sorted
                 // header gets back its plain Header template.
                 if (headerClicked != lastHeaderClicked)
@@ -82,7 +86,7 @@ namespace GalteDor
                     direction = ListSortDirection.Ascending;
 
                     // Remove prior styling from the last sort element.
-                    if (lastHeaderClicked != null && !string.IsNullOrEmpty(GetSortPropertyName(headerClicked.Column)))
+                    if (lastHeaderClicked != null && !string.IsNullOrEmpty(sortBy))
                     {
                         DataTemplate prevTemplate = resources["Header"] as DataTemplate;
                         lastHeaderClicked.Column.HeaderTemplate = prevTemplate;
@@ -105,10 +109,6 @@ namespace GalteDor
                         template = upTemplate;
                     }
                 }
-
-                // Read from the column, not the header, so the attached property must be set on
-                // the GridViewColumn.
-                string sortBy = GetSortPropertyName(headerClicked.Column);
 
                 // Assign a SortPropertyName in attached properties for ease in Binding to your Sort Properties
                 if (!string.IsNullOrEmpty(sortBy))

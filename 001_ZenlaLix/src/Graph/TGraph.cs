@@ -818,6 +818,21 @@ namespace ZenlaLix.Graph
 	}
 
    /// <summary>
+   /// Space to the right of the plot: as wide as the left one when a curve uses
+   /// axis 2 or 4, else narrow. Painting, mouse and zoom share it.
+   /// </summary>
+   private int BorderRight()
+   {
+      foreach(TGraphItem item in m_items)
+      {
+         int iCurve = item.Curve;
+         if(iCurve == 2 || iCurve == 4)
+            return iBorderLeft;
+      }
+      return iBorderRight1;
+   }
+
+   /// <summary>
    /// Paint the control
    /// </summary>
    /// <param name="e"></param>
@@ -847,13 +862,7 @@ namespace ZenlaLix.Graph
 
         // The space to the right depends on whether we have one
         // axis or another one
-	    int iBorderRight = iBorderRight1;
-	    foreach(TGraphItem item in m_items)
-	    {
-	      int iCurve = item.Curve;
-	      if(iCurve == 2 || iCurve == 4)
-	         iBorderRight = iBorderLeft;
-	    }
+	    int iBorderRight = BorderRight();
 
        // Pixels per tick for Y axis
        int iTickPixelsY = (Height - iBorderBottom
@@ -1697,10 +1706,7 @@ namespace ZenlaLix.Graph
 
       // The space to the right depends on whether we have one
       // axis or another one
-      int iBorderRight = iBorderRight1;
-      foreach(TGraphItem item in m_items)
-         if(item.Curve == 2 || item.Curve == 4)
-	      iBorderRight = iBorderLeft;
+      int iBorderRight = BorderRight();
 
        // Pixels per tick for Y axis
        int iTickPixelsY = (Height - iBorderBottom
@@ -1971,10 +1977,7 @@ namespace ZenlaLix.Graph
    {
       // The space to the right depends on whether we have one
       // axis or another one
-      int iBorderRight = iBorderRight1;
-      foreach(TGraphItem item in m_items)
-         if(item.Curve == 2 || item.Curve == 4)
-          iBorderRight = iBorderLeft;
+      int iBorderRight = BorderRight();
 
       // Pixels per tick for Y axis
       int iTickPixelsY = (Height - iBorderBottom - iBorderTop)/m_iTicksY;

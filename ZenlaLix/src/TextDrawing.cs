@@ -79,7 +79,7 @@ namespace ZenlaLix
                 while (true)
                 {
                     int nSubscriptIndex = strLine.IndexOf("<sub>");
-                    int nSEndubscriptIndex = strLine.IndexOf("</sub>");
+                    int nEndSubscriptIndex = strLine.IndexOf("</sub>");
 
                     int nSuperscriptIndex = strLine.IndexOf("<sup>");
                     int nEndSuperscriptIndex = strLine.IndexOf("</sup>");
@@ -106,16 +106,16 @@ namespace ZenlaLix
                         strLine = strLine.Substring(nSuperscriptIndex + 5);
                     }
                     // end subscript segment
-                    else if (nSEndubscriptIndex >= 0 && currentTokenType == TokenType.subscript)
+                    else if (nEndSubscriptIndex >= 0 && currentTokenType == TokenType.subscript)
                     {
                         Font fontSubscript = new Font(font.FontFamily, 0.6f * font.Size);
-                        StringToken token = new StringToken(strLine.Substring(0, nSEndubscriptIndex), fontSubscript, TokenType.subscript);
+                        StringToken token = new StringToken(strLine.Substring(0, nEndSubscriptIndex), fontSubscript, TokenType.subscript);
                         token.Length = MeasureDisplayStringWidth(g, token.Text, token.Font);
                         token.YOffset = g.MeasureString("A", font).Height - g.MeasureString("A", fontSubscript).Height;
                         tokens.Add(token);
 
                         currentTokenType = TokenType.standard;
-                        strLine = strLine.Substring(nSEndubscriptIndex + 6);
+                        strLine = strLine.Substring(nEndSubscriptIndex + 6);
                     }
                     // end superscript segment
                     else if (nEndSuperscriptIndex >= 0 && currentTokenType == TokenType.superscript)
@@ -309,16 +309,15 @@ namespace ZenlaLix
             System.Drawing.StringFormat format = new System.Drawing.StringFormat();
             System.Drawing.RectangleF rect = new System.Drawing.RectangleF(0, 0, 10000, 5000);
             System.Drawing.CharacterRange[] ranges = { new System.Drawing.CharacterRange(0, text.Length) };
-            System.Drawing.Region[] regions = new Region[1];
 
             format.SetMeasurableCharacterRanges(ranges);
 
-            regions = graphics.MeasureCharacterRanges(text, font, rect, format);
+            System.Drawing.Region[] regions = graphics.MeasureCharacterRanges(text, font, rect, format);
             rect = regions[0].GetBounds(graphics);
             regions[0].Dispose();
             format.Dispose();
 
-            return (int)(rect.Right + 0 * 1.0f);
+            return (int)rect.Right;
         }
     }
 }

@@ -251,9 +251,9 @@ namespace ZenlaLix.Graph
             return;
          if(value.Length == 0)
          {
-            for(int i = 1; i <= 16; i++)
+            for(int i = 1; i <= m_iMaxCurves; i++)
             {
-               if(i <= 4)
+               if(i <= m_iMaxScales)
                {
 	               m_listCurves.AddField(i.ToString(), i.ToString());
 	               m_listLegends.AddField(i.ToString(), string.Empty);
@@ -671,11 +671,11 @@ namespace ZenlaLix.Graph
       if(m_bZoomed)
       {
           startTimeActual = startTimeActual.Add(
-            new TimeSpan((long)(10000000 * 60 * m_dMinXZoom)));
+            new TimeSpan((long)(TimeSpan.TicksPerMinute * m_dMinXZoom)));
           dDurationActual = m_dMaxXZoom - m_dMinXZoom;
       }
 
-      System.TimeSpan timeSpan = new System.TimeSpan((long)(10000000 * 60 * dDurationActual));
+      System.TimeSpan timeSpan = new System.TimeSpan((long)(TimeSpan.TicksPerMinute * dDurationActual));
 
       // Round start time down to full minutes
       System.DateTime displayStartTime = startTimeActual;
@@ -1749,7 +1749,7 @@ namespace ZenlaLix.Graph
 
              // Calculate point from curve and check whether it's near
              int iCurveX = (int)(float)(m_iTicksX*iTickPixelsX*(dAx-m_dMinX)
-                /(m_dMaxX-m_dMinX) + 70);
+                /(m_dMaxX-m_dMinX) + iBorderLeft);
              int iCurveY = (int)(float)(iBorderTop+m_iTicksY*iTickPixelsY
                 - m_iTicksY*iTickPixelsY*(dAy-dGraphMinimum)/dGraphDifference);
              float distance = (x-iCurveX)*(x-iCurveX) + (y-iCurveY)*(y-iCurveY);
@@ -1763,7 +1763,7 @@ namespace ZenlaLix.Graph
                    curveData = item.Legend + System.Environment.NewLine;
                 if(m_bShowAbsoluteTime)
                 {
-                   System.TimeSpan timeSpan = new System.TimeSpan((long)(10000000.0*60*dAx));
+                   System.TimeSpan timeSpan = new System.TimeSpan((long)(TimeSpan.TicksPerMinute*dAx));
                    System.DateTime dateTime = m_startTime + timeSpan;
                    curveData = curveData + dateTime.ToString("G") + System.Environment.NewLine;
                 }
@@ -1795,7 +1795,7 @@ namespace ZenlaLix.Graph
 
 					// Calculate point from curve and check whether it's near
 					int iCurveX = (int)(float)(m_iTicksX*iTickPixelsX*(dAx-m_dMinX)
-						/(m_dMaxX-m_dMinX) + 70);
+						/(m_dMaxX-m_dMinX) + iBorderLeft);
 					int iCurveY = (int)(float)(iBorderTop+m_iTicksY*iTickPixelsY
 						- m_iTicksY*iTickPixelsY*(dAy-item.Min)/dGraphDifference);
 					if((iCurveX == x && iCurveY == y)
@@ -1808,7 +1808,7 @@ namespace ZenlaLix.Graph
 							curveData = item.Legend + System.Environment.NewLine;
 						if(m_bShowAbsoluteTime)
 						{
-							System.TimeSpan timeSpan = new System.TimeSpan((long)(10000000.0*60*dAx));
+							System.TimeSpan timeSpan = new System.TimeSpan((long)(TimeSpan.TicksPerMinute*dAx));
 							System.DateTime dateTime = m_startTime + timeSpan;
 							curveData = curveData + dateTime.ToString("G") + System.Environment.NewLine;
 						}
@@ -1844,11 +1844,11 @@ namespace ZenlaLix.Graph
 		   if(m_iLastCrosshairY >= 0)
 		   {
             if(m_iLastCrosshairY != ynear)
-               rubberband.DrawXORLine(g, 70, m_iLastCrosshairY,
+               rubberband.DrawXORLine(g, iBorderLeft, m_iLastCrosshairY,
                Width-iBorderRight, m_iLastCrosshairY);
 		   }
 		   if(m_iLastCrosshairY != ynear)
-            rubberband.DrawXORLine(g, 70, ynear, Width-iBorderRight, ynear);
+            rubberband.DrawXORLine(g, iBorderLeft, ynear, Width-iBorderRight, ynear);
          m_iLastCrosshairX = xnear;
          m_iLastCrosshairY = ynear;
          m_toolTip.SetToolTip( this, curveData);
@@ -2001,7 +2001,7 @@ namespace ZenlaLix.Graph
          m_dMaxXZoom = dTemp;
       }
 
-      int iHeigth = m_iTicksY*iTickPixelsY;
+      int iHeight = m_iTicksY*iTickPixelsY;
       // Loop on all curves and adjust them to the zoomed factors
       foreach(TGraphItem item in m_items)
       {
@@ -2009,10 +2009,10 @@ namespace ZenlaLix.Graph
 	      if(iCurve < 1 || iCurve > 4 || item.Graph.Count < 4)
             continue;
 
-         double dMax = (iHeigth+iBorderTop-m_iRubberBottom)*(item.Max - item.Min)
-            /iHeigth + item.Min;
-         double dMin = (iHeigth+iBorderTop-m_iRubberTop)*(item.Max - item.Min)
-            /iHeigth + item.Min;
+         double dMax = (iHeight+iBorderTop-m_iRubberBottom)*(item.Max - item.Min)
+            /iHeight + item.Min;
+         double dMin = (iHeight+iBorderTop-m_iRubberTop)*(item.Max - item.Min)
+            /iHeight + item.Min;
 
          // Swap the Y values if necessary
          double dTemp2;

@@ -598,7 +598,6 @@ namespace ZenlaLix.Controls
 					int defaultSelect = 0;
 					if ( slSorter.Count > 0 )
 					{
-						slSorter.GetKey(0);
 						defaultSelect = ((ListViewItem)slSorter[slSorter.GetKey(0)]).Index;
 					}
 					if ( this.SelectedItems.Count == 0 && Items.Count > 0 && !fSelectFound )
@@ -1052,7 +1051,7 @@ namespace ZenlaLix.Controls
 					finally
 					{
 						if ( pFrame != null )
-							((IDisposable)pFrame).Dispose();
+							pFrame.Dispose();
 					}
 				
 					// gradients
@@ -1073,7 +1072,7 @@ namespace ZenlaLix.Controls
 					finally
 					{
 						if ( client != null )
-							((IDisposable)client).Dispose();
+							client.Dispose();
 					}
 
 					// fonts
@@ -1105,7 +1104,7 @@ namespace ZenlaLix.Controls
 					finally
 					{
 						if ( brushFont != null )
-							((IDisposable)brushFont).Dispose();
+							brushFont.Dispose();
 						drawFormat.Dispose();
 					}
 				}
@@ -1167,7 +1166,7 @@ namespace ZenlaLix.Controls
 							finally
 							{
 								if ( brush != null )
-									((IDisposable)brush).Dispose();
+									brush.Dispose();
 								g.Dispose();
 							}
 						}

@@ -311,11 +311,11 @@ namespace ZenlaLix.Favorites
                 {
                     // The white fill drawn first shows through the highlight colour at alpha 70,
                     // so the tint looks the same over any BackColor.
-                    Color BackColor = TColorHelper.NearestDeviceColor(Color.FromArgb(70, SystemColors.Highlight));
+                    Color clBackMouseOver = TColorHelper.NearestDeviceColor(Color.FromArgb(70, SystemColors.Highlight));
 
                     // Innenfläche
                     graphics.FillRectangle(Brushes.White, rectItem);
-                    using (SolidBrush BackMouseOver = new SolidBrush(BackColor))
+                    using (SolidBrush BackMouseOver = new SolidBrush(clBackMouseOver))
                         graphics.FillRectangle(BackMouseOver, rectItem);
 
                     // Rahmen

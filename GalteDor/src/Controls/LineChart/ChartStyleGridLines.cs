@@ -18,7 +18,7 @@ namespace GalteDor.Controls.LineChart
 {
     public class ChartStyleGridLines : ChartStyle
     {
-        #region MyRegion
+        #region Properties
         public string XLabel { get; set; }
 
         public string YLabel { get; set; }
@@ -70,7 +70,7 @@ namespace GalteDor.Controls.LineChart
         Line gridLine = new Line();
 
 
-        #region MyRegion
+        #region Constructor and AddCartStyle
 
         public ChartStyleGridLines()
         {
@@ -269,7 +269,7 @@ namespace GalteDor.Controls.LineChart
         #endregion
 
 
-        #region AddCartStyle
+        #region AddLinePattern
         /// <summary>
         /// Solid, or any value without a case, leaves a continuous stroke. Dash arrays count in
         /// multiples of the stroke thickness, so at thickness 1 Dash draws 4 units on and 3 off.

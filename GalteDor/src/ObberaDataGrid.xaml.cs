@@ -149,7 +149,7 @@ namespace GalteDor
                 _columnNames = columnNames;
                 _columnNames.CollectionChanged += OnCollectionChanged;
 
-                _layout = _layout ?? new FieldLayout();
+                _layout = new FieldLayout();
                 for (int index = 0; index < columnNames.Count; index++)
                 {
                     var h = columnNames[index];

@@ -132,7 +132,7 @@ namespace GalteDor
                 rect.CaptureMouse();
 
                 // Steps depends on the case
-                double newWidth, newTop, newHeight, newLeft;
+                double newWidth, newTop, newLeft;
                 double newX, newY;
                 double XPos, YPos;
                 double diff_ActualHeight_NewY, diff_ActualWidth_NewX;

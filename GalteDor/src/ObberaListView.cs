@@ -88,8 +88,7 @@ namespace GalteDor
                     // Remove prior styling from the last sort element.
                     if (lastHeaderClicked != null && !string.IsNullOrEmpty(sortBy))
                     {
-                        DataTemplate prevTemplate = resources["Header"] as DataTemplate;
-                        lastHeaderClicked.Column.HeaderTemplate = prevTemplate;
+                        lastHeaderClicked.Column.HeaderTemplate = resources["Header"] as DataTemplate;
                     }
                 }
                 else
@@ -99,14 +98,12 @@ namespace GalteDor
                     if (lastDirection == ListSortDirection.Ascending)
                     {
                         direction = ListSortDirection.Descending;
-                        DataTemplate downTemplate = resources["HeaderDown"] as DataTemplate;
-                        template = downTemplate;
+                        template = resources["HeaderDown"] as DataTemplate;
                     }
                     else
                     {
                         direction = ListSortDirection.Ascending;
-                        DataTemplate upTemplate = resources["HeaderUp"] as DataTemplate;
-                        template = upTemplate;
+                        template = resources["HeaderUp"] as DataTemplate;
                     }
                 }
 
@@ -122,13 +119,11 @@ namespace GalteDor
 
                     if (direction == ListSortDirection.Ascending)
                     {
-                        DataTemplate upTemplate = resources["HeaderUp"] as DataTemplate;
-                        template = upTemplate;
+                        template = resources["HeaderUp"] as DataTemplate;
                     }
                     else
                     {
-                        DataTemplate downTemplate = resources["HeaderDown"] as DataTemplate;
-                        template = downTemplate;
+                        template = resources["HeaderDown"] as DataTemplate;
                     }
 
                     headerClicked.Column.HeaderTemplate = template;

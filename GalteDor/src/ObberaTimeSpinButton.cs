@@ -301,8 +301,7 @@ namespace GalteDor
         /// </summary>
         private static object coerceCurrentAmPmValue(DependencyObject d, object valueBox)
         {
-            var value = (string)valueBox;
-            return value;
+            return valueBox;
         }
 
         public string AmPmValue

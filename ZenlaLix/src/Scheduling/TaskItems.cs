@@ -50,7 +50,7 @@ namespace ZenlaLix.Scheduling
 			m_scheduling.Invalidate();
 			return taskItem;
 		}
-		public TTaskItem this[int nIndex]
+		public new TTaskItem this[int nIndex]
 		{
 			get { return (TTaskItem)(base[nIndex]); }
 		}
